@@ -1,0 +1,5 @@
+public enum ShadowCompatibilityMode
+{
+	None,
+	NoBlendOp
+}
