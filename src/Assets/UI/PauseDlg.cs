@@ -86,13 +86,13 @@ public class PauseDlg : BasePopupUI
 	void OnClick()
 	{
 		IceEngine.Interfaces.IFacade facade = IceEngine.Patterns.Facade.Instance ;
-		facade.SendNotification(NotificationDefine.AUDIO_PLAY_SOUND, Global.AU_MAIN.click);
+		facade.SendNotification(Notifications.PLAY_SOUND, Global.AU_MAIN.click);
 		
 		GameObject btn = UICamera.lastHit.collider.gameObject ;
 		switch(btn.name)
 		{
 		case "Continue":
-			facade.SendNotification(NotificationDefine.PAUSE_GAME);
+			facade.SendNotification(Notifications.PAUSE_GAME);
 			if(CountDownShow.startCountDown)
 			{
 				Hide();
@@ -102,17 +102,17 @@ public class PauseDlg : BasePopupUI
 			{
 				Hide();
 				transform.parent.gameObject.SetActiveRecursively(false);
-				facade.SendNotification(NotificationDefine.START_GAME) ;
+				facade.SendNotification(Notifications.START_GAME) ;
 			}
 			break ;
 		case "Menu":
 			transform.parent.gameObject.SetActiveRecursively(false);
-			facade.SendNotification(NotificationDefine.SHOW_MAIN_MENU) ;
+			facade.SendNotification(Notifications.SHOW_MAIN) ;
 			break ;
 		case "Restart" :
 			CountDownShow.startCountDown = false ;
 			transform.parent.gameObject.SetActiveRecursively(false);
-			facade.SendNotification(NotificationDefine.RESTART_GAME);
+			facade.SendNotification(Notifications.RESTART_GAME);
 			break ;
 		}
 	}

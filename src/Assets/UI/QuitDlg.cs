@@ -19,7 +19,7 @@ public class QuitDlg : ConfirmDlg {
 	public override void OnBtnClick ()
 	{
 		IceEngine.Interfaces.IFacade facade = IceEngine.Patterns.Facade.Instance ;
-		facade.SendNotification(NotificationDefine.AUDIO_PLAY_SOUND, Global.AU_MAIN.click);
+		facade.SendNotification(Notifications.PLAY_SOUND, Global.AU_MAIN.click);
 		
 		GameObject btn = UICamera.lastHit.collider.gameObject ;
 		switch(btn.name)

@@ -43,12 +43,12 @@ public class RankDlg : BaseUI {
 	void OnClick()
 	{
 		IceEngine.Interfaces.IFacade facade = IceEngine.Patterns.Facade.Instance ;
-		facade.SendNotification(NotificationDefine.AUDIO_PLAY_SOUND, Global.AU_MAIN.click);
+		facade.SendNotification(Notifications.PLAY_SOUND, Global.AU_MAIN.click);
 		
 		GameObject btn = UICamera.lastHit.collider.gameObject ;
 		if(btn.name.Equals("backBtn"))
 		{
-			facade.SendNotification(NotificationDefine.SHOW_MAIN_MENU);
+			facade.SendNotification(Notifications.SHOW_MAIN);
 			Hide();
 		}
 	}
@@ -56,7 +56,7 @@ public class RankDlg : BaseUI {
 	protected override void _OnBackCommand ()
 	{
 		base._OnBackCommand ();
-		IceEngine.Patterns.Facade.Instance.SendNotification(NotificationDefine.SHOW_MAIN_MENU) ;
+		IceEngine.Patterns.Facade.Instance.SendNotification(Notifications.SHOW_MAIN) ;
 	}
 }
 

@@ -14,20 +14,20 @@ public class SelectCarDlg : BaseUI {
 	void OnClick()
 	{
 		IceEngine.Interfaces.IFacade facade = IceEngine.Patterns.Facade.Instance ;
-		facade.SendNotification(NotificationDefine.AUDIO_PLAY_SOUND, Global.AU_MAIN.click);
+		facade.SendNotification(Notifications.PLAY_SOUND, Global.AU_MAIN.click);
 		
 		GameObject btn = UICamera.lastHit.collider.gameObject ;
 		switch(btn.name)
 		{
 			case "backBtn":
-				facade.SendNotification(NotificationDefine.SHOW_MAIN_MENU);
+				facade.SendNotification(Notifications.SHOW_MAIN);
 				Hide();
 				break ;
 			case "buyBtn" : 
 				int i = cars.idx ;
 				if(LocalDB.gold < Global.CAR_PRICE[i])
 				{
-					facade.SendNotification(NotificationDefine.SHOW_NOT_ENOUGH_GOLD, gameObject);
+					facade.SendNotification(Notifications.SHOW_NOT_ENOUGH_GOLD, gameObject);
 				}
 				else
 				{
@@ -41,7 +41,7 @@ public class SelectCarDlg : BaseUI {
 				break ;
 			case "playBtn":
 				if((LocalDB.unlockCar >= (3 * selectIcon)))
-					facade.SendNotification(NotificationDefine.SHOW_LOADING, "Game");
+					facade.SendNotification(Notifications.LOAD_GAME, "Game");
 				break ;
 			case "LeftBtn":
 				this.selectIcon -- ;
@@ -59,7 +59,7 @@ public class SelectCarDlg : BaseUI {
 	protected override void _OnBackCommand ()
 	{
 		base._OnBackCommand();
-	    IceEngine.Patterns.Facade.Instance.SendNotification(NotificationDefine.SHOW_MAIN_MENU);
+	    IceEngine.Patterns.Facade.Instance.SendNotification(Notifications.SHOW_MAIN);
 	}
 
 	

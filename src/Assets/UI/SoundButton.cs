@@ -38,7 +38,7 @@ public class SoundButton : MonoBehaviour {
 			btns[0].SetActiveRecursively(!value);
 			btns[1].SetActiveRecursively(value);
 			IceEngine.Interfaces.IFacade facade = IceEngine.Patterns.Facade.Instance ;
-			facade.SendNotification(NotificationDefine.SET_SOUND_ON_OFF, value);
+			facade.SendNotification(Notifications.SOUND_OFF, value);
 		} 
 	}
 }

@@ -47,21 +47,21 @@ public class UIMediator : Mediator {
 	public override IList<int> ListNotificationInterests()
 	{
 		List<int> notificationInterests = new List<int>();
-		notificationInterests.Add(NotificationDefine.AUDIO_PLAY_SOUND);
-		notificationInterests.Add(NotificationDefine.AUDIO_PLAY_MUSIC);
-		notificationInterests.Add(NotificationDefine.SHOW_MAIN_MENU);
-		notificationInterests.Add(NotificationDefine.HIDE_MAIN_MENU);
-		notificationInterests.Add(NotificationDefine.SHOW_HELP);
-		notificationInterests.Add(NotificationDefine.HIDE_HELP);
-		notificationInterests.Add(NotificationDefine.SHOW_SELECT_CAR);
-		notificationInterests.Add(NotificationDefine.HIDE_SELECT_CAR);
-		notificationInterests.Add(NotificationDefine.SHOW_NOT_ENOUGH_GOLD);
+		notificationInterests.Add(Notifications.PLAY_SOUND);
+		notificationInterests.Add(Notifications.PLAY_MUSIC);
+		notificationInterests.Add(Notifications.SHOW_MAIN);
+		notificationInterests.Add(Notifications.HIDE_MAIN);
+		notificationInterests.Add(Notifications.SHOW_HELP);
+		notificationInterests.Add(Notifications.HIDE_HELP);
+		notificationInterests.Add(Notifications.SHOW_SELECT_CAR);
+		notificationInterests.Add(Notifications.HIDE_SELECT_CAR);
+		notificationInterests.Add(Notifications.SHOW_NOT_ENOUGH_GOLD);
 		notificationInterests.Add(16);
-		notificationInterests.Add(NotificationDefine.SET_SOUND_ON_OFF);
-		notificationInterests.Add(NotificationDefine.SHOW_LOADING);
-		notificationInterests.Add(NotificationDefine.SHOW_QUIT_DLG);
-		notificationInterests.Add(NotificationDefine.SHOW_RANK);
-		notificationInterests.Add(NotificationDefine.SHOW_RATE_DLG);
+		notificationInterests.Add(Notifications.SOUND_OFF);
+		notificationInterests.Add(Notifications.LOAD_GAME);
+		notificationInterests.Add(Notifications.SHOW_EXIT);
+		notificationInterests.Add(Notifications.SHOW_RANK);
+		notificationInterests.Add(Notifications.SHOW_RATE);
 		return notificationInterests;
 	}
 	
@@ -72,57 +72,57 @@ public class UIMediator : Mediator {
 		int msgID = notification.Name ;
 		switch (msgID)
 		{
-			case NotificationDefine.AUDIO_PLAY_SOUND:
+			case Notifications.PLAY_SOUND:
 				if(audio != null)
 				{
 					audio.Play((int)data, false, 1f, 1f, AudioRolloffMode.Linear, 0f);
 				}
 				break;
-			case NotificationDefine.AUDIO_PLAY_MUSIC:
+			case Notifications.PLAY_MUSIC:
 				if(audio != null)
 				{
 					audio.Play((int)data, true, 1f, 1f, AudioRolloffMode.Linear, 0f);
 				}	
 				break;
-			case NotificationDefine.SHOW_MAIN_MENU:
+			case Notifications.SHOW_MAIN:
 				main.Show();
 				break;
-			case NotificationDefine.HIDE_MAIN_MENU:
+			case Notifications.HIDE_MAIN:
 				main.Hide();
 				break;
-			case NotificationDefine.SHOW_HELP:
+			case Notifications.SHOW_HELP:
 				help.Show();
 				break;
-			case NotificationDefine.HIDE_HELP:
+			case Notifications.HIDE_HELP:
 				help.Hide();
 				break;
-			case NotificationDefine.SHOW_SELECT_CAR:
+			case Notifications.SHOW_SELECT_CAR:
 				selectCar.Show();
 				break;
-			case NotificationDefine.HIDE_SELECT_CAR:
+			case Notifications.HIDE_SELECT_CAR:
 				selectCar.Hide();
 				break;
-			case NotificationDefine.SET_SOUND_ON_OFF:
+			case Notifications.SOUND_OFF:
 				if(audio != null)
 				{
 					audio.SoundOff = (bool)data;
 				}
 				break;
-			case NotificationDefine.SHOW_LOADING:
+			case Notifications.LOAD_GAME:
 				selectCar.Hide();
 				IceEngine.Patterns.Facade.Instance.RemoveMediator(MediatorName);
 				loading.Load(data.ToString()); 
 				break;
-			case NotificationDefine.SHOW_RANK:
+			case Notifications.SHOW_RANK:
 				rank.Show();
 				break;
-			case NotificationDefine.SHOW_NOT_ENOUGH_GOLD:
+			case Notifications.SHOW_NOT_ENOUGH_GOLD:
 				notEnoughGoldDlg.ShowOn(data as GameObject);
 				break;
-			case NotificationDefine.SHOW_QUIT_DLG:
+			case Notifications.SHOW_EXIT:
 				TaltetixFacade.Instance.OnQuit();
 				break ;
-			case NotificationDefine.SHOW_RATE_DLG:
+			case Notifications.SHOW_RATE:
 				rateDlg.ShowOn(data as GameObject);
 					break;
 		}

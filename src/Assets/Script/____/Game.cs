@@ -171,10 +171,10 @@ public class Game : MonoBehaviour
                     curSpeedState = SPEED_STATE.NORMAL;
                     _curState = -1;
                     INotifier notifier = Facade.Instance;
-                    notifier.SendNotification(Notice.OVER);
+                    notifier.SendNotification(Notifications.GAME_OVER);
                     break;
                 case ST_AFTER_COLLIDE:
-                    ((INotifier)Facade.Instance).SendNotification(Notice.PLAY_SFX, Global.AU_GAME.collision);
+                    ((INotifier)Facade.Instance).SendNotification(Notifications.PLAY_SOUND, Global.AU_GAME.collision);
                     this.speed_after_collide = 20f;
                     scene.RemoveItemCollider();
                     _moveSpeed = Global.START_CAR_SPEED * 0.5f;
@@ -205,7 +205,7 @@ public class Game : MonoBehaviour
         if (Mathf.Abs(x) >= 0.1f && last_sense_time != 0 && Time.time - last_sense_time <= 100 / 1000f && Mathf.Abs(x - last_sense_x) >= 0.02f) {
             this.last_sense_time = Time.time;
             this.last_sense_x = x;
-            Facade.Instance.SendNotification(Notice.PLAY_SFX, Global.AU_GAME.turn);
+            Facade.Instance.SendNotification(Notifications.PLAY_SOUND, Global.AU_GAME.turn);
         }
         acc_DirX = x;
 
@@ -665,7 +665,7 @@ public class Game : MonoBehaviour
         state = ST_COUNTDOWN;
         SetCarUnHiding();
         INotifier notifier = Facade.Instance ;
-        notifier.SendNotification(Notice.COUNTGAME);
+        notifier.SendNotification(Notifications.SHOW_COUNTDOWN);
     }
     public void RestartGame() {
         Dispose();
@@ -711,7 +711,7 @@ public class Game : MonoBehaviour
         game_start_time = Time.time;
         ui.StartGame();
         INotifier notifier = Facade.Instance;
-        notifier.SendNotification(Notice.PLAY_BGM);
+        notifier.SendNotification(Notifications.PLAY_BGMUSIC);
     }
     public void Resume() {
         Global.m_gamePause = false;
@@ -722,7 +722,7 @@ public class Game : MonoBehaviour
     void OnApplicationFocus(bool value) {
         if (value) {
             INotifier notifier = Facade.Instance;
-            notifier.SendNotification(Notice.CONTINUE);
+            notifier.SendNotification(Notifications.RESUME_GAME);
         } else {
             Pause();
         }
@@ -771,7 +771,7 @@ public class Game : MonoBehaviour
 					scene.list_items.Remove (item);
 				}
                 INotifier notifier = Facade.Instance ;
-                notifier.SendNotification(Notice.PLAY_SFX, Global.AU_GAME.coins);
+                notifier.SendNotification(Notifications.PLAY_SOUND, Global.AU_GAME.coins);
                 break;
 			} else if (item.transform.position.z <= camera_transform.position.z + (Mathf.Abs (camera_initialPos.z) / 2)) {
 				item.Dispose ();
@@ -888,9 +888,9 @@ public class Game : MonoBehaviour
             }
             _curSpeedState = value;
             if(value == SPEED_STATE.SPEED_UP) {
-                Facade.Instance.SendNotification(Notice.PLAY_LOOP_SFX, Global.AU_GAME.run);
+                Facade.Instance.SendNotification(Notifications.PLAY_MUSIC, Global.AU_GAME.run);
             } else {
-                Facade.Instance.SendNotification(Notice.STOP_SFX, Global.AU_GAME.run);
+                Facade.Instance.SendNotification(Notifications.STOP_SOUND, Global.AU_GAME.run);
             }
         }
     }
