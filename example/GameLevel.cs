@@ -23,7 +23,7 @@ public static partial class Scenes
     {
         string path = "Car/MyCar" + car;
         GameObject go = Prefab(path, new Vector3(2, 1.5f, 4));
-        go.transform.position = new Vector3(0, 0, 12);
+        go.transform.position = new Vector3(0, 0, 22);
         foreach (string part in CAR_PARTS[car]) Node(go.transform, part);
         Node(go.transform, "gas1");
         Node(go.transform, "gas2");
@@ -49,7 +49,6 @@ public static partial class Scenes
             siren.loop = true;
 
             GameObject cam = Node(null, "Main Camera", 0, 6);
-            cam.transform.position = new Vector3(0, 6, -10);
             cam.tag = "MainCamera";
             cam.AddComponent<Camera>();
             cam.AddComponent<Game>().policeCar = police.transform;

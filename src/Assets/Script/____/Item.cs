@@ -45,7 +45,8 @@ public class Item
 
     public void UpdateMove()
     {
-        transform.position = Vector3.Lerp(transform.position, target.position, 0.2f);
+        //追赶目标本帧将要到达的位置
+        transform.position = Vector3.Lerp(transform.position, target.position + Game.moveSpeed * Time.deltaTime, 0.3f);
     }
 
     public void Dispose()
