@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-public enum GoEaseType { Linear, QuadIn, QuadOut, CubicIn, CubicOut, BackIn, BackOut, BounceOut }
+public enum GoEaseType { Linear, CubicIn, BackIn, BackOut, BounceOut }
 
 public static class Go
 {
@@ -37,10 +37,7 @@ public static class Go
         const float s = 1.70158f;
         switch (type)
         {
-            case GoEaseType.QuadIn: return t * t;
-            case GoEaseType.QuadOut: return -t * (t - 2f);
             case GoEaseType.CubicIn: return t * t * t;
-            case GoEaseType.CubicOut: t -= 1f; return t * t * t + 1f;
             case GoEaseType.BackIn: return t * t * ((s + 1f) * t - s);
             case GoEaseType.BackOut: t -= 1f; return t * t * ((s + 1f) * t + s) + 1f;
             case GoEaseType.BounceOut:

@@ -28,10 +28,7 @@ public class UISpriteAnimation : MonoBehaviour
 
 public class UIButton : MonoBehaviour { }
 
-public class UISlider : MonoBehaviour
-{
-    public float sliderValue = 1f;
-}
+public class UISlider : MonoBehaviour { }
 
 public class UIInput : MonoBehaviour
 {

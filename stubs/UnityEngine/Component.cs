@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: components, behaviours, scripts and transforms.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,13 +13,8 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go.tr;
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public Renderer renderer => go.renderer;
-        public Collider collider => go.collider;
         public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() where T : Component { return go.GetComponentsInChildren<T>(); }
         public void SendMessageUpwards(string methodName) => go.SendMessageUpwards(methodName);
     }
 
@@ -34,12 +28,7 @@ namespace UnityEngine
     {
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == this && i.method == methodName);
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this && (c.done = true));
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
@@ -94,17 +83,6 @@ namespace UnityEngine
             set { le = _parent == null ? value : value - _parent.eulerAngles; }
         }
 
-        public Transform root
-        {
-            get
-            {
-                var t = this;
-                while (t._parent != null)
-                    t = t._parent;
-                return t;
-            }
-        }
-
         public Transform parent
         {
             get { return _parent; }
@@ -128,9 +106,7 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 eulerAngles) => le += eulerAngles;
-        public void Rotate(float x, float y, float z) => le += new Vector3(x, y, z);
         public void RotateAroundLocal(Vector3 axis, float angle) => le += axis * (angle * Mathf.Rad2Deg);
-        public void Translate(Vector3 translation) => lp += translation;
         public Transform Find(string name) => Walk(this, name);
         public Transform FindChild(string name) => Walk(this, name);
 

@@ -22,24 +22,13 @@ namespace UnityEngine
 
         public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
 
-        public Material(Material source)
-        {
-            shader = source.shader;
-            name = source.name;
-            colors = new Dictionary<string, Color>(source.colors);
-        }
-
         public Shader shader { get; set; }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public void SetColor(string propertyName, Color color) => colors[propertyName] = color;
-        public Color GetColor(string propertyName) => colors.TryGetValue(propertyName, out var c) ? c : Color.white;
     }
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material[] sharedMaterials = new Material[0];
-        public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -63,7 +52,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
@@ -78,9 +66,7 @@ namespace UnityEngine
     {
         public float mass = 1f;
         public float drag;
-        public Vector3 velocity;
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public void AddForce(Vector3 force) { }
         public void AddRelativeForce(Vector3 force) { }
         public void AddTorque(Vector3 torque) { }
     }
@@ -94,7 +80,7 @@ namespace UnityEngine
         }
     }
 
-    public enum AudioRolloffMode { Logarithmic, Linear }
+    public enum AudioRolloffMode { Linear }
 
     public sealed class AudioClip : Object
     {

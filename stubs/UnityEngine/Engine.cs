@@ -112,10 +112,10 @@ namespace UnityEngine
                     Send(b, "OnApplicationFocus", focus);
         }
 
-        public static void MouseDown() => Input.mouseDown = Input.mouseHeld = true;
-        public static void MouseUp() { Input.mouseUp = true; Input.mouseHeld = false; }
-        public static void KeyDown(string name) { Input.keysDown.Add(name.ToLowerInvariant()); Input.keysHeld.Add(name.ToLowerInvariant()); }
-        public static void KeyUp(string name) { Input.keysUp.Add(name.ToLowerInvariant()); Input.keysHeld.Remove(name.ToLowerInvariant()); }
+        public static void MouseDown() => Input.mouseDown = true;
+        public static void MouseUp() => Input.mouseUp = true;
+        public static void KeyDown(string name) => Input.keysDown.Add(name.ToLowerInvariant());
+        public static void KeyUp(string name) => Input.keysUp.Add(name.ToLowerInvariant());
 
         static bool Live(GameObject g) => !g.destroyed && !g.isPrefab && g._active;
 
@@ -147,7 +147,7 @@ namespace UnityEngine
                     Awake(b);
         }
 
-        // Destroys the scene (but DontDestroyOnLoad objects), then builds the level; an unknown level changes nothing.
+        // Destroys the scene, then builds the level; an unknown level changes nothing.
         static void LoadLevel(string name)
         {
             if (!scenes.ContainsKey(name))
@@ -156,8 +156,7 @@ namespace UnityEngine
                 return;
             }
             foreach (var g in roots.ToList())
-                if (!g.keep)
-                    DestroyObject(g, true);
+                DestroyObject(g, true);
             Application.loadedLevelName = name;
             building = true;
             try
@@ -342,7 +341,7 @@ namespace UnityEngine
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
         {
             var g = (GameObject)src.Copy();
-            g.isPrefab = g.keep = g.dying = false;
+            g.isPrefab = g.dying = false;
             g.comps = new List<Component>();
             map[src] = g;
             foreach (var c in src.comps.Where(c => !c.destroyed))

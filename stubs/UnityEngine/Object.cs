@@ -45,21 +45,9 @@ namespace UnityEngine
                 obj.destroyed = true;
         }
 
-        public static void DontDestroyOnLoad(Object obj)
-        {
-            var g = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (g != null)
-                g.transform.root.gameObject.keep = true;
-        }
-
         public static Object Instantiate(Object original)
         {
             return Engine.Clone(original, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Engine.Clone(original, position, rotation);
         }
 
         public static Object FindObjectOfType(Type type)
@@ -78,10 +66,8 @@ namespace UnityEngine
     {
         internal List<Component> comps = new List<Component>();
         internal Transform tr;
-        internal bool _active = true, isPrefab, keep, dying;
+        internal bool _active = true, isPrefab, dying;
         public string tag = "Untagged";
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -95,7 +81,6 @@ namespace UnityEngine
         public Transform transform => tr;
         public Renderer renderer => GetComponent<Renderer>();
         public Collider collider => GetComponent<Collider>();
-        public bool activeSelf => _active;
 
         public bool active
         {

@@ -12,11 +12,9 @@ namespace UnityEngine
         internal static double now;
 
         public static float time => (float)now;
-        public static float realtimeSinceStartup => (float)now;
         public static float deltaTime => 1f / 60f;
         public static float fixedDeltaTime { get; set; } = 1f / 60f;
         public static int frameCount { get; internal set; }
-        public static float timeScale { get; set; } = 1f;
     }
 
     public static class Screen
@@ -41,25 +39,21 @@ namespace UnityEngine
         public static void OpenURL(string url) => Engine.Out.WriteLine("OpenURL: " + url);
     }
 
-    public enum KeyCode { None, Backspace, Return, Escape, Space, Home, Menu, A, D, S, W }
+    public enum KeyCode { Escape, Home }
 
     public static class Input
     {
-        internal static readonly HashSet<string> keysDown = new HashSet<string>(), keysUp = new HashSet<string>(), keysHeld = new HashSet<string>();
-        internal static bool mouseDown, mouseUp, mouseHeld;
+        internal static readonly HashSet<string> keysDown = new HashSet<string>(), keysUp = new HashSet<string>();
+        internal static bool mouseDown, mouseUp;
 
         public static Vector3 acceleration { get; set; }
         public static Vector3 mousePosition { get; set; }
 
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
         public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
-        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
         public static bool GetKeyDown(string name) => keysDown.Contains(name.ToLowerInvariant());
         public static bool GetKeyUp(string name) => keysUp.Contains(name.ToLowerInvariant());
-        public static bool GetKey(string name) => keysHeld.Contains(name.ToLowerInvariant());
         public static bool GetKeyDown(KeyCode key) => GetKeyDown(key.ToString());
-        public static bool GetKeyUp(KeyCode key) => GetKeyUp(key.ToString());
-        public static bool GetKey(KeyCode key) => GetKey(key.ToString());
 
         internal static void Clear()
         {
@@ -71,8 +65,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             Clear();
-            keysHeld.Clear();
-            mouseHeld = false;
             acceleration = mousePosition = Vector3.zero;
         }
     }
@@ -88,11 +80,9 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Out.WriteLine(message);
-        public static void LogWarning(object message) => Engine.Out.WriteLine(message);
-        public static void LogError(object message) => Engine.Out.WriteLine(message);
     }
 
-    // Values are kept in PlayerPrefs.txt in the working folder: a JSON object of "i:", "f:" or "s:" prefixed strings.
+    // Values are kept in PlayerPrefs.txt in the working folder: a JSON object of "i:" or "s:" prefixed strings.
     public static class PlayerPrefs
     {
         static Dictionary<string, string> prefs;
@@ -121,29 +111,14 @@ namespace UnityEngine
             return Prefs.TryGetValue(key, out var v) && v.StartsWith(kind) ? v.Substring(2) : null;
         }
 
-        public static bool HasKey(string key) => Prefs.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            if (Prefs.Remove(key))
-                Save();
-        }
-
         public static int GetInt(string key, int defaultValue = 0)
         {
             var v = Get(key, "i:");
             return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture);
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            var v = Get(key, "f:");
-            return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
-        }
-
         public static string GetString(string key, string defaultValue = "") => Get(key, "s:") ?? defaultValue;
         public static void SetInt(string key, int value) => Set(key, "i:", value.ToString(CultureInfo.InvariantCulture));
-        public static void SetFloat(string key, float value) => Set(key, "f:", value.ToString("R", CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, "s:", value ?? "");
     }
 }

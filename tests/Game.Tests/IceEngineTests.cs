@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using IceEngine.Interfaces;
 using IceEngine.Patterns;
 using IceEngine.Utils;
+using UnityEngine;
 using Xunit;
 
 public class IceEngineTests
@@ -56,5 +57,23 @@ public class IceEngineTests
         Assert.Equal("61:00.00", TimeUtil.FormatMilliSecondsToString(3660000, 2, false));
         Assert.Equal("01:02:03.0", TimeUtil.FormatMilliSecondsToString(3723000, 1, true));
         Assert.Equal("00:05", TimeUtil.FormatMilliSecondsToString(5999, 0, false));
+    }
+
+    [Fact]
+    public void PoolHandsBackWaitingObjectsButNoDestroyedOnes()
+    {
+        new Session();
+        var car = new GameObject("car");
+        SafeObjPool<GameObject>.Put("k", car);
+        Assert.False(car.active);
+        Assert.Same(car, SafeObjPool<GameObject>.Get("k"));
+        Assert.Null(SafeObjPool<GameObject>.Get("k"));
+        SafeObjPool<GameObject>.Put("k", car);
+        SafeObjPool<GameObject>.GC();
+        Assert.True(car == null);
+        var other = new GameObject("other");
+        SafeObjPool<GameObject>.Put("k", other);
+        Object.Destroy(other);
+        Assert.Null(SafeObjPool<GameObject>.Get("k"));
     }
 }
