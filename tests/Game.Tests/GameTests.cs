@@ -235,6 +235,7 @@ public class GameTests
         Assert.True(MyCar.z > z);
 
         Assert.Contains("dialogs: MainMenu\n", s.Do("key escape", "click Menu", "wait 0.5", "show"));
+        s.Do("click play", "click playBtn", "wait 1", "tap", "wait 0.5", "key escape", "click Menu", "wait 0.5");
         s.Do("click play", "click playBtn", "wait 1", "tap", "wait 4", "press", "wait 1");
         Assert.Equal(Game.ST_RUN, Game.Instance.state);
         Assert.True(Game.moveSpeed.z > 50);
@@ -279,5 +280,6 @@ public class GameTests
         Place(Item.COIN, MyCar + new Vector3(0, 0, 3));
         Assert.DoesNotContain("[sound]", s.Do("press", "wait 1") + Crash(s));
         Assert.True(LocalDB.soundOff);
+        Assert.DoesNotContain("[sound]", s.Do("key escape", "click Menu", "wait 0.5", "click play", "click playBtn", "wait 1", "tap", "wait 4"));
     }
 }

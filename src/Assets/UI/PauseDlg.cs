@@ -106,6 +106,7 @@ public class PauseDlg : BasePopupUI
 			}
 			break ;
 		case "Menu":
+			CountDownShow.startCountDown = false ;
 			transform.parent.gameObject.SetActiveRecursively(false);
 			facade.SendNotification(Notifications.SHOW_MAIN) ;
 			break ;
