@@ -62,9 +62,6 @@ public class Car
     public void Dispose()
     {
         activeCars.Remove(this);
-        if (transform != null)
-        {
-            SafeObjPool<GameObject>.Put(path, transform.gameObject);
-        }
+        SafeObjPool<GameObject>.Put(path, transform.gameObject);//对象池不收已销毁的车
     }
 }

@@ -78,8 +78,9 @@ public class GameScene : MonoBehaviour
     /// </summary>
     public void GenerateAllItems()
     {
-        if (nextItemZ < cameraZ) nextItemZ = cameraZ + 60f;
-        while (nextItemZ < cameraZ + ITEM_DISTANCE)
+        float z = cameraZ;
+        if (nextItemZ < z) nextItemZ = z + 60f;
+        while (nextItemZ < z + ITEM_DISTANCE)
         {
             float x = LANES[Random.Range(0, LANES.Length)];
             float r = Random.value;
