@@ -100,6 +100,11 @@ public class GameTests
         Assert.Contains("nothing to click: BtnBrake", s.Do("click BtnBrake"));
         Quiet(s, 4.5f);
         Assert.DoesNotContain("nothing to click", s.Do("click BtnBrake"));
+        Quiet(s, 2);
+        Assert.True(Game.moveSpeed.z < Global.START_CAR_SPEED.z * 0.3f);
+        s.Do("press");
+        Quiet(s, 4);
+        Assert.True(Game.moveSpeed.z > Global.START_CAR_SPEED.z);
     }
 
     [Fact]
@@ -220,6 +225,9 @@ public class GameTests
         Assert.Equal(z, MyCar.z);
         s.Do("click Continue", "wait 0.5");
         Assert.True(MyCar.z > z && Game.Instance.state == Game.ST_RUN);
+        IceEngine.Patterns.Facade.Instance.SendNotification(Notifications.PAUSE_GAME);
+        IceEngine.Patterns.Facade.Instance.SendNotification(Notifications.PAUSE_GAME);
+        Assert.Contains("dialogs: \n", s.Do("wait 0.5", "show"));
 
         Crash(s);
         s.Do("key escape", "click Restart", "wait 0.5");

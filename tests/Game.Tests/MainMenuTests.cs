@@ -99,6 +99,17 @@ public class MainMenuTests
     }
 
     [Fact]
+    public void PlayStartsTheRaceOnlyWithAnOwnedCar()
+    {
+        var s = new Session();
+        LocalDB.gold = 5000;
+        s.Do("click play", "click RightBtn", "click RightBtn", "click buyBtn");
+        Assert.Contains("dialogs: SelectCarDlg\n", s.Do("click LeftBtn", "click playBtn", "wait 1", "show"));
+        Assert.Contains("dialogs: CountDownShow\n", s.Do("click RightBtn", "click playBtn", "wait 1", "show"));
+        Assert.Equal(CarType.THIRD_CAR, LocalDB.selectCar);
+    }
+
+    [Fact]
     public void BuyingWithoutGoldOpensNotEnoughGoldOverTheDialog()
     {
         var s = new Session();

@@ -70,6 +70,7 @@ public class GameMediator : Mediator {
 			case Notifications.PAUSE_GAME:
 				if (Global.m_gamePause)
 				{
+					pauseDlg.Hide();
 					game.Resume();
 				}
 				else

@@ -40,7 +40,7 @@ public class SelectCarDlg : BaseUI {
 				}
 				break ;
 			case "playBtn":
-				if((LocalDB.unlockCar >= (3 * selectIcon)))
+				if(!isLocked(selectIcon))
 					facade.SendNotification(Notifications.LOAD_GAME, "Game");
 				break ;
 			case "LeftBtn":

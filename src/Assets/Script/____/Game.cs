@@ -372,7 +372,7 @@ public class Game : MonoBehaviour
 
             case SPEED_STATE.BRAKE:
                 if (_moveSpeed.z < Global.START_CAR_SPEED.z * 0.3f) {
-                    Invoke("ResetSpeed", 3.5f);
+                    if (!IsInvoking("ResetSpeed")) Invoke("ResetSpeed", 3.5f);
                 } else {
                     moveSpeed -= moveAcc * Time.deltaTime * 4f;
                 }
@@ -876,7 +876,7 @@ public class Game : MonoBehaviour
         Invoke("EnableBrake", 5f);
     }
     void ResetSpeed() {
-        curSpeedState = SPEED_STATE.NORMAL;
+        if (_curSpeedState == SPEED_STATE.BRAKE) curSpeedState = SPEED_STATE.NORMAL;
     }
     void EnableBrake() {
         ui.brakeEnabled = true;
