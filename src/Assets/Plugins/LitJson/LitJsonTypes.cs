@@ -1,7 +1,7 @@
 using System;
 using System.Reflection;
 
-namespace LitJsonX
+namespace LitJson
 {
 	internal enum Condition
 	{
