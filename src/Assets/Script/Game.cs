@@ -170,11 +170,10 @@ public class Game : MonoBehaviour
                     Global.m_gamePause = true;
                     curSpeedState = SPEED_STATE.NORMAL;
                     _curState = -1;
-                    INotifier notifier = Facade.Instance;
-                    notifier.SendNotification(Notifications.GAME_OVER);
+                    Facade.Instance.SendNotification(Notifications.GAME_OVER);
                     break;
                 case ST_AFTER_COLLIDE:
-                    ((INotifier)Facade.Instance).SendNotification(Notifications.PLAY_SOUND, Global.AU_GAME.collision);
+                    Facade.Instance.SendNotification(Notifications.PLAY_SOUND, Global.AU_GAME.collision);
                     this.speed_after_collide = 20f;
                     scene.RemoveItemCollider();
                     _moveSpeed = Global.START_CAR_SPEED * 0.5f;
@@ -286,7 +285,7 @@ public class Game : MonoBehaviour
         this.last_sense_x = x;
 
         Vector3 posv1 = mycar_transform.position;
-        float disB = (float)(8 - (posv1.x > 0 ? posv1.x : -posv1.x));
+        float disB = 8 - (posv1.x > 0 ? posv1.x : -posv1.x);
         if (disB <= 2) {
             ui.ShowBlood(1.2f - disB / 2f);
             if (disB <= 0) {
@@ -438,7 +437,7 @@ public class Game : MonoBehaviour
                 rb.mass = Global.MY_CAR_MASS[selectCar];
                 rb.drag = Global.MY_CAR_DRAG[selectCar];
                 rb.AddRelativeForce(new Vector3(0, 0, 10));
-                rb.AddTorque(new Vector3(0, (float)UnityEngine.Random.Range(0, 360), 0));
+                rb.AddTorque(new Vector3(0, UnityEngine.Random.Range(0, 360), 0));
 
                 camera_move.x = rb.position.x - 1;
                 camera_move.y = rb.position.y + 7;
@@ -664,8 +663,7 @@ public class Game : MonoBehaviour
     public void StartCountDown() {
         state = ST_COUNTDOWN;
         SetCarUnHiding();
-        INotifier notifier = Facade.Instance ;
-        notifier.SendNotification(Notifications.SHOW_COUNTDOWN);
+        Facade.Instance.SendNotification(Notifications.SHOW_COUNTDOWN);
     }
     public void RestartGame() {
         Dispose();
@@ -710,8 +708,7 @@ public class Game : MonoBehaviour
         state = ST_RUN;
         game_start_time = Time.time;
         ui.StartGame();
-        INotifier notifier = Facade.Instance;
-        notifier.SendNotification(Notifications.PLAY_BGMUSIC);
+        Facade.Instance.SendNotification(Notifications.PLAY_BGMUSIC);
     }
     public void Resume() {
         Global.m_gamePause = false;
@@ -721,8 +718,7 @@ public class Game : MonoBehaviour
     }
     void OnApplicationFocus(bool value) {
         if (value) {
-            INotifier notifier = Facade.Instance;
-            notifier.SendNotification(Notifications.RESUME_GAME);
+            Facade.Instance.SendNotification(Notifications.RESUME_GAME);
         } else {
             Pause();
         }
@@ -770,8 +766,7 @@ public class Game : MonoBehaviour
 					item.Dispose ();
 					scene.list_items.Remove (item);
 				}
-                INotifier notifier = Facade.Instance ;
-                notifier.SendNotification(Notifications.PLAY_SOUND, Global.AU_GAME.coins);
+                Facade.Instance.SendNotification(Notifications.PLAY_SOUND, Global.AU_GAME.coins);
                 break;
 			} else if (item.transform.position.z <= camera_transform.position.z + (Mathf.Abs (camera_initialPos.z) / 2)) {
 				item.Dispose ();
@@ -827,7 +822,6 @@ public class Game : MonoBehaviour
         Vector3 point = Vector3.zero;
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         RaycastHit hit;
-        hit = new RaycastHit();
         if (Physics.Raycast(ray, out hit, 10000f)) {
             point = hit.point;
         }
@@ -835,16 +829,15 @@ public class Game : MonoBehaviour
     }
     public bool IsPointInBounds(Bounds _bounds, Vector3 _point) {
         bool flag = false;
-        Vector3 vector3 = _bounds.min;
-        Vector3 vector32 = _bounds.max;
-        if (_point.x >= vector3.x && _point.x <= vector32.x && _point.z >= vector3.z && _point.z <= vector32.z) {
+        Vector3 min = _bounds.min;
+        Vector3 max = _bounds.max;
+        if (_point.x >= min.x && _point.x <= max.x && _point.z >= min.z && _point.z <= max.z) {
             flag = true;
         }
         return flag;
     }
     Vector3 GetScreenPoint(Vector3 worldPoint) {
-        Vector3 point = Camera.main.WorldToScreenPoint(worldPoint);
-        return point;
+        return Camera.main.WorldToScreenPoint(worldPoint);
     }
     private delegate void Callback();
     public Vector3 moveAcc {

@@ -37,7 +37,7 @@ public class CountDownShow : BasePopupUI
     public override void Hide()
     {
         base.Hide();
-        Facade.Instance.SendNotification((int)Notifications.START_GAME);
+        Facade.Instance.SendNotification(Notifications.START_GAME);
         startCountDown = false;
     }
 
@@ -59,7 +59,7 @@ public class CountDownShow : BasePopupUI
             .onComplete(delegate(AbstractGoTween c)
             {
                 ShowNum(0);
-                Facade.Instance.SendNotification((int)Notifications.PLAY_SOUND, Global.AU_GAME.start);
+                Facade.Instance.SendNotification(Notifications.PLAY_SOUND, Global.AU_GAME.start);
             })
         );
     }

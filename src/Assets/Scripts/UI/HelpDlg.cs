@@ -9,11 +9,11 @@ public class HelpDlg : BaseUI
     private void OnClick()
     {
         IFacade fac = Facade.Instance;
-        fac.SendNotification((int)Notifications.PLAY_SOUND, Global.AU_MAIN.click);
+        fac.SendNotification(Notifications.PLAY_SOUND, Global.AU_MAIN.click);
         var btnName = UICamera.lastHit.collider.gameObject;
         if (btnName.name.Equals("backBtn"))
         {
-            fac.SendNotification((int)Notifications.SHOW_MAIN);
+            fac.SendNotification(Notifications.SHOW_MAIN);
             Hide();
         }
     }
@@ -21,7 +21,7 @@ public class HelpDlg : BaseUI
     protected override void _OnBackCommand()
     {
         base._OnBackCommand();
-        Facade.Instance.SendNotification((int)Notifications.SHOW_MAIN);
+        Facade.Instance.SendNotification(Notifications.SHOW_MAIN);
     }
 
     public override void Show()

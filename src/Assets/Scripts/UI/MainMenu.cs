@@ -83,20 +83,20 @@ public class MainMenu : BaseUI
     private void OnClick()
     {
         IFacade fac = Facade.Instance;
-        fac.SendNotification((int)Notifications.PLAY_SOUND, Global.AU_MAIN.click);
+        fac.SendNotification(Notifications.PLAY_SOUND, Global.AU_MAIN.click);
         var btnName = UICamera.lastHit.collider.gameObject;
         switch (btnName.name)
         {
             case "play":
                 {
-                    fac.SendNotification((int)Notifications.SHOW_SELECT_CAR);
+                    fac.SendNotification(Notifications.SHOW_SELECT_CAR);
                     this.ShowBanner();
                     Hide();
 
                 } break;
             case "help":
                 {
-                    fac.SendNotification((int)Notifications.SHOW_HELP);
+                    fac.SendNotification(Notifications.SHOW_HELP);
                     TaltetixFacade.Instance.HideAd(AD_MODE.BANNER_AD);
                     Hide();
                 } break;
@@ -106,7 +106,7 @@ public class MainMenu : BaseUI
                 } break;
             case "rank":
                 {
-                    fac.SendNotification((int)Notifications.SHOW_RANK);
+                    fac.SendNotification(Notifications.SHOW_RANK);
                     TaltetixFacade.Instance.HideAd(AD_MODE.BANNER_AD);
                     Hide();
                 } break;

@@ -92,7 +92,7 @@ public class OverDlg : PauseDlg
     private void OnClick()
     {
         IFacade fac = Facade.Instance;
-        fac.SendNotification((int)Notifications.PLAY_SOUND, Global.AU_MAIN.click);
+        fac.SendNotification(Notifications.PLAY_SOUND, Global.AU_MAIN.click);
         var btnName = UICamera.lastHit.collider.gameObject;
         switch (btnName.name)
         {

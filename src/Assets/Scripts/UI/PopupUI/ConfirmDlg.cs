@@ -30,7 +30,7 @@ public class ConfirmDlg : BasePopupUI
 
     public virtual void OnBtnClick()
     {
-        Facade.Instance.SendNotification((int)Notifications.PLAY_SOUND, Global.AU_MAIN.click);
+        Facade.Instance.SendNotification(Notifications.PLAY_SOUND, Global.AU_MAIN.click);
         var name = UICamera.lastHit.collider.gameObject.name;
         switch (name)
         {
