@@ -762,7 +762,7 @@ public class Game : MonoBehaviour
 						carLife++;
 						break;
 				}
-				if (item.Type != 0) {
+				if (item.Type != Item.COIN) {
 					item.Dispose ();
 					scene.list_items.Remove (item);
 				}

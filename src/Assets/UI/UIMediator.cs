@@ -56,7 +56,7 @@ public class UIMediator : Mediator {
 		notificationInterests.Add(Notifications.SHOW_SELECT_CAR);
 		notificationInterests.Add(Notifications.HIDE_SELECT_CAR);
 		notificationInterests.Add(Notifications.SHOW_NOT_ENOUGH_GOLD);
-		notificationInterests.Add(16);
+		notificationInterests.Add(Notifications.START_GAME);
 		notificationInterests.Add(Notifications.SOUND_OFF);
 		notificationInterests.Add(Notifications.LOAD_GAME);
 		notificationInterests.Add(Notifications.SHOW_EXIT);
