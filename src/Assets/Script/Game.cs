@@ -83,7 +83,7 @@ public class Game : MonoBehaviour
     public PoliceCar police;
     private float last_sense_time = 0;
     private float last_sense_x = 0;
-    private Transform tran;
+    private Transform steeringWheel;
     private Transform zhizhen1;
     private Transform zhizhen2;
     private bool isLeftRotate = false;
@@ -214,10 +214,10 @@ public class Game : MonoBehaviour
                     case CarType.FISRT_CAR:
                     case CarType.SECOND_CAR:
                     case CarType.FOURTH_CAR:
-                        tran.transform.Rotate(Vector3.forward * x * 7f);
+                        steeringWheel.transform.Rotate(Vector3.forward * x * 7f);
                         break;
                     case CarType.THIRD_CAR:
-                        tran.transform.Rotate(Vector3.back * x * 7f);
+                        steeringWheel.transform.Rotate(Vector3.back * x * 7f);
                         break;
                 }
             } else if (tempX < 0) {
@@ -225,10 +225,10 @@ public class Game : MonoBehaviour
                     case CarType.FISRT_CAR:
                     case CarType.SECOND_CAR:
                     case CarType.FOURTH_CAR:
-                        tran.transform.Rotate(Vector3.back * -x * 7f);
+                        steeringWheel.transform.Rotate(Vector3.back * -x * 7f);
                         break;
                     case CarType.THIRD_CAR:
-                        tran.transform.Rotate(Vector3.forward * -x * 7f);
+                        steeringWheel.transform.Rotate(Vector3.forward * -x * 7f);
                         break;
                 }
             }
@@ -239,10 +239,10 @@ public class Game : MonoBehaviour
                 case CarType.FISRT_CAR:
                 case CarType.SECOND_CAR:
                 case CarType.FOURTH_CAR:
-                    tran.localEulerAngles = new Vector3(0, 0, 1);
+                    steeringWheel.localEulerAngles = new Vector3(0, 0, 1);
                     break;
                 case CarType.THIRD_CAR:
-                    tran.localEulerAngles = new Vector3(0, 0, -1);
+                    steeringWheel.localEulerAngles = new Vector3(0, 0, -1);
                     break;
             }
             isLeftRotate = false;
@@ -254,10 +254,10 @@ public class Game : MonoBehaviour
                 case CarType.FISRT_CAR:
                 case CarType.SECOND_CAR:
                 case CarType.FOURTH_CAR:
-                    tran.localEulerAngles = new Vector3(0, 0, -1);
+                    steeringWheel.localEulerAngles = new Vector3(0, 0, -1);
                     break;
                 case CarType.THIRD_CAR:
-                    tran.localEulerAngles = new Vector3(0, 0, 1);
+                    steeringWheel.localEulerAngles = new Vector3(0, 0, 1);
                     break;
             }
             isRightRotate = false;
@@ -270,13 +270,13 @@ public class Game : MonoBehaviour
             tempX -= moveAfterX;
             if (tempX < 0) {
                 tempX = 0;
-                tran.transform.localRotation = Quaternion.identity;
+                steeringWheel.transform.localRotation = Quaternion.identity;
             }
         } else if (moveRight) {
             tempX += moveAfterX;
             if (tempX > 0) {
                 tempX = 0;
-                tran.transform.localRotation = Quaternion.identity;
+                steeringWheel.transform.localRotation = Quaternion.identity;
             }
         }
 
@@ -619,16 +619,16 @@ public class Game : MonoBehaviour
         StartCountDown();
         switch (selectCar) {
             case CarType.FISRT_CAR:
-                tran = mycar_transform.FindChild("fangxiangpan");
+                steeringWheel = mycar_transform.FindChild("fangxiangpan");
                 break;
             case CarType.SECOND_CAR:
-                tran = mycar_transform.FindChild("fangxiangpan__1");
+                steeringWheel = mycar_transform.FindChild("fangxiangpan__1");
                 break;
             case CarType.THIRD_CAR:
-                tran = mycar_transform.FindChild("fangxiangpan");
+                steeringWheel = mycar_transform.FindChild("fangxiangpan");
                 break;
             case CarType.FOURTH_CAR:
-                tran = mycar_transform.FindChild("fangxiangpan__1");
+                steeringWheel = mycar_transform.FindChild("fangxiangpan__1");
                 break;
         }
 
@@ -701,7 +701,7 @@ public class Game : MonoBehaviour
         rightRotate = false;
         state = ST_START;
         SetCarUnHiding();
-        tran.transform.localRotation = Quaternion.identity;
+        steeringWheel.transform.localRotation = Quaternion.identity;
         this.isRecover = false;
     }
     public void StartGame() {
