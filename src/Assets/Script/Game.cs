@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using IceEngine.Interfaces;
 using IceEngine.Patterns;
 using IceEngine.Utils;
 using UnityEngine;
